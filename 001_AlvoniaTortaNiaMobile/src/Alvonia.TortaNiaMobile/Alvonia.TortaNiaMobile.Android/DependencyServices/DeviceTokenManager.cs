@@ -1,0 +1,15 @@
+using Android.Provider;
+using Alvonia.TortaNiaMobile.DependencyServices;
+using Alvonia.TortaNiaMobile.Helpers;
+
+namespace Alvonia.TortaNiaMobile.Droid.DependencyService
+{
+    public class DeviceTokenManager: IDeviceTokenManager
+    {
+        public string GetDeviceToken()
+        {
+            return Settings.Secure.GetString(Singleton.Context.ContentResolver, Settings.Secure.AndroidId);
+        }
+
+    }
+}

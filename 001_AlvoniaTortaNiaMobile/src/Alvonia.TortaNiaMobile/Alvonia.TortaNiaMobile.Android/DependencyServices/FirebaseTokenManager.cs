@@ -1,0 +1,29 @@
+using Firebase.Iid;
+using Alvonia.TortaNiaMobile.DependencyServices;
+
+namespace Alvonia.TortaNiaMobile.Droid.DependencyService
+{
+    public class FirebaseTokenManager: IFirebaseTokenManager
+    {
+        private const int MaxTokenRetries = 10;
+
+        public string GetFirebaseToken()
+        {
+            return GenerateToken();
+        }
+
+        private string GenerateToken()
+        {
+            string pushNotificationToken = string.Empty;
+            for (int i = 0; i < MaxTokenRetries; i++)
+            {
+                pushNotificationToken = FirebaseInstanceId.Instance.Token;
+                if (!string.IsNullOrEmpty(pushNotificationToken))
+                {
+                    break;
+                }
+            }
+            return pushNotificationToken;
+        }
+    }
+}

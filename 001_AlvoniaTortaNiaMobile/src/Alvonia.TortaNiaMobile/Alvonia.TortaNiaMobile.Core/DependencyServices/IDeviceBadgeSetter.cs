@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.DependencyServices
+{
+    interface IDeviceBadgeSetter
+    {
+        void SetDeviceBadgeNumber(int badgeNumber);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.DependencyServices
+{
+    interface IDeviceTokenManager
+    {
+        string GetDeviceToken();
+    }
+}

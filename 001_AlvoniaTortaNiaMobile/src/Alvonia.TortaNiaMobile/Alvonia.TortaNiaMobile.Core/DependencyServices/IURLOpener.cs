@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.DependencyServices
+{
+    interface IURLOpener
+    {
+        void OpenUrl(string url);
+    }
+}

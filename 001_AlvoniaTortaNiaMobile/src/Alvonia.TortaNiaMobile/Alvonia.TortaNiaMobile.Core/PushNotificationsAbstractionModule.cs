@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.Helpers
+{
+    public interface IPushNotificationRegister
+    {
+        void ExtractTokenAndRegister();
+    }
+}
