@@ -9,7 +9,7 @@ namespace Alvonia.TortaNiaMobile.Proxies
 
     public class BaseProxy<T> where T: class
     {
-        public string BaseUrl = "https://wnc-backend.example/WNC";
+        public string BaseUrl = System.Environment.GetEnvironmentVariable("WNC_BASE_URL") ?? "https://wnc-backend.example/WNC";
 
         public string Resource { get; set; }
 
