@@ -239,6 +239,17 @@ namespace Alvonia.TortaNiaMobile.Helpers
 
         private static void SetDateGesture()
         {
+            DateGestureRecognizer = new TapGestureRecognizer();
+            DateGestureRecognizer.Tapped += (s, e) =>
+            {
+                var message = (Message)((Label)s).BindingContext;
+                DateCommand.Execute(Newtonsoft.Json.JsonConvert.SerializeObject(new Models.CalendarEvent
+                {
+                    Title = message.Subject,
+                    Description = message.Body,
+                    ExpireDate = NormalDateStringToDateTimeParser(((Label)s).Text)
+                }));
+            };
         }
 
         /// <summary>
@@ -604,11 +615,12 @@ namespace Alvonia.TortaNiaMobile.Helpers
 
                 stackLayout.Children.Add(GetMessageLabelTitle());
 
-                var messageBodyLabelArray = new Label[messageItem.BodyArray.Count()];
+                var bodyArray = DynamicItemRegex.Split(messageItem.Body).Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()).ToArray();
+                var messageBodyLabelArray = new Label[bodyArray.Count()];
 
-                for (var i = 0; i < messageItem.BodyArray.Count(); i++)
+                for (var i = 0; i < bodyArray.Count(); i++)
                 {
-                    if (UrlRx.IsMatch(messageItem.BodyArray.ElementAt(i)))
+                    if (UrlRx.IsMatch(bodyArray.ElementAt(i)))
                     {
                         messageBodyLabelArray[i] = new HyperLinkLabel();
                         try
@@ -621,6 +633,11 @@ namespace Alvonia.TortaNiaMobile.Helpers
 
                         messageBodyLabelArray[i].GestureRecognizers.Add(HyperlinkGestureRecognizer);
                     }
+                    else if (DateRx.IsMatch(bodyArray[i]))
+                    {
+                        messageBodyLabelArray[i] = new HyperLinkLabel();
+                        messageBodyLabelArray[i].GestureRecognizers.Add(DateGestureRecognizer);
+                    }
                     else
                     {
                         messageBodyLabelArray[i] = new Label
@@ -632,7 +649,7 @@ namespace Alvonia.TortaNiaMobile.Helpers
                     messageBodyLabelArray[i].VerticalOptions = LayoutOptions.StartAndExpand;
                     messageBodyLabelArray[i].HorizontalOptions = LayoutOptions.StartAndExpand;
                     messageBodyLabelArray[i].TextType = TextType.Html;
-                    messageBodyLabelArray[i].Text = messageItem.BodyArray[i];
+                    messageBodyLabelArray[i].Text = bodyArray[i];
                     messageBodyLabelArray[i].FontSize = UserDataHelper.MessageBodyFontSize;
                     stackLayout.Children.Add(messageBodyLabelArray[i]);
                 }
@@ -718,7 +735,7 @@ namespace Alvonia.TortaNiaMobile.Helpers
                 return;
             }
 
-            if (!UrlRx.IsMatch(message.Body))
+            if (!UrlRx.IsMatch(message.Body) && !DateRx.IsMatch(message.Body))
             {
                 if ((!string.IsNullOrEmpty(message.File1)) && (!string.IsNullOrEmpty(message.File2)))
                 {

@@ -6,6 +6,7 @@ using Android.Graphics;
 using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Color = Android.Graphics.Color;
 
 [assembly: ExportRenderer(typeof(Entry), typeof(EntryLoginRenderer))]
 namespace Alvonia.TortaNiaMobile.Droid.Renderers

@@ -7,6 +7,7 @@ using Alvonia.TortaNiaMobile.Models;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyService.CalendarManager))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyService
 {
     public class CalendarManager : ICalendarManager
@@ -27,6 +28,7 @@ namespace Alvonia.TortaNiaMobile.Droid.DependencyService
             calIntent.PutExtra("eventTimezone", "PST");
             calIntent.PutExtra("eventEndTimezone", "PST");
             calIntent.SetData(Android.Provider.CalendarContract.Events.ContentUri);
+            Singleton.Context.StartActivity(calIntent);
 
             return true;
         }

@@ -4,6 +4,7 @@ using Alvonia.TortaNiaMobile.Helpers;
 using Plugin.Badge;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyService.DeviceBadgeSetter))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyService
 {
     public class DeviceBadgeSetter : IDeviceBadgeSetter

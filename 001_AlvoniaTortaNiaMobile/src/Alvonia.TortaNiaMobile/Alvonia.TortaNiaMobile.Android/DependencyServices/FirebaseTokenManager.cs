@@ -1,6 +1,7 @@
 using Firebase.Iid;
 using Alvonia.TortaNiaMobile.DependencyServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyService.FirebaseTokenManager))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyService
 {
     public class FirebaseTokenManager: IFirebaseTokenManager

@@ -4,6 +4,7 @@ using Alvonia.TortaNiaMobile.Helpers;
 using Alvonia.TortaNiaMobile.Proxies;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyService.KeyManager))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyService
 {
     public class KeyManager : IKeyManager

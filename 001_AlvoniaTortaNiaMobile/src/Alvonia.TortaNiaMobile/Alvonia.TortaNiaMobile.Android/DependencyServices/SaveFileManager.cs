@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyServiceImplementations.SaveFileManager))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyServiceImplementations
 {
     public class SaveFileManager :ISaveFileManager

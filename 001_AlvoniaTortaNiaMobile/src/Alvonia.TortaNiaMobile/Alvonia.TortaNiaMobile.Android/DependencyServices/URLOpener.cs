@@ -3,6 +3,7 @@ using Alvonia.TortaNiaMobile.DependencyServices;
 using Alvonia.TortaNiaMobile.Helpers;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Alvonia.TortaNiaMobile.Droid.DependencyService.URLOpener))]
 namespace Alvonia.TortaNiaMobile.Droid.DependencyService
 {
     public  class URLOpener: IURLOpener

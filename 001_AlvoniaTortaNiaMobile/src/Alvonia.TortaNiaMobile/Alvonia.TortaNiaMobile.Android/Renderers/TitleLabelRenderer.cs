@@ -1,6 +1,5 @@
 using Android.Graphics;
 using Alvonia.TortaNiaMobile.Droid.Renderers;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

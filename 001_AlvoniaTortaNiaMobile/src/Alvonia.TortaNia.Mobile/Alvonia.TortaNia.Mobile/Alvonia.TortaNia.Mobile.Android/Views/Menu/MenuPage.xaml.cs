@@ -4,7 +4,6 @@ using Alvonia.TortaNiaMobile.Views.Notifications;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Essentials;
 using Plugin.Connectivity;
 using Alvonia.TortaNiaMobile.Services;
 using Alvonia.TortaNiaMobile.Commons;

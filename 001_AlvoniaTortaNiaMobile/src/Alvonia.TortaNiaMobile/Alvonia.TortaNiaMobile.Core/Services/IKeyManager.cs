@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.Commons.Interfaces
+{
+    interface IKeyManager
+    {
+        string GetKey();
+    }
+}

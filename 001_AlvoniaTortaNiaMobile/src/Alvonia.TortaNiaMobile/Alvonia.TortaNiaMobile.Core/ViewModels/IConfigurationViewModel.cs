@@ -1,0 +1,6 @@
+namespace Alvonia.TortaNiaMobile.Commons.Interfaces.ViewModels
+{
+    public interface IConfigurationViewModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alvonia.TortaNiaMobile.Commons.Interfaces.ViewModels
+{
+    public interface INewUserScreenViewModel
+    {
+        void Continue();
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Alvonia.TortaNiaMobile.CustomControls
+{
+    public class ButtonLogin : Button
+    {
+    }
+}
