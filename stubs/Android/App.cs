@@ -30,7 +30,6 @@ namespace Android.App
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
@@ -68,7 +67,7 @@ namespace Android.Content
         public void StartActivity(Intent intent) => Xamarin.Forms.Recorder.Record("intent: " + intent);
 
         public Java.IO.File GetExternalFilesDir(string type) =>
-            Java.IO.File.Directory(Path.Combine(Android.App.Application.DataDirectory, "external", type ?? ""));
+            Java.IO.File.Directory(Path.Combine(Android.App.Application.DataDirectory, "external", type));
     }
 }
 

@@ -37,8 +37,6 @@ namespace Android.Content
 
         public string Type { get; private set; }
 
-        public ActivityFlags Flags { get; private set; }
-
         public Intent PutExtra(string name, string value) => Extra(name, value);
 
         public Intent PutExtra(string name, long value) => Extra(name, value.ToString());
@@ -62,11 +60,7 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
+        public Intent SetFlags(ActivityFlags flags) => this;
 
         /// <summary>
         ///     ACTION data=URI type=MIME KEY=VALUE ...
@@ -107,7 +101,7 @@ namespace Android.Provider
             ///     AndroidId: the device's id, made once and kept in the device folder.
             /// </summary>
             public static string GetString(Android.Content.ContentResolver resolver, string name) =>
-                name == AndroidId ? Android.App.Application.StableValue("android_id", 16) : null;
+                Android.App.Application.StableValue("android_id", 16);
         }
     }
 

@@ -69,38 +69,21 @@ namespace Xamarin.Forms.Platform.Android
 
     public interface IVisualElementRenderer
     {
-        VisualElement Element { get; }
-
         void SetElement(VisualElement element);
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
-        {
-            OldElement = oldElement;
-            NewElement = newElement;
-        }
-
-        public TElement OldElement { get; }
-
-        public TElement NewElement { get; }
     }
 
     public abstract class ViewRenderer<TView, TNativeView> : IVisualElementRenderer where TView : View where TNativeView : new()
     {
-        public TView Element { get; private set; }
-
-        VisualElement IVisualElementRenderer.Element => Element;
-
         public TNativeView Control { get; private set; }
 
         public void SetElement(VisualElement element)
         {
-            var old = Element;
-            Element = (TView)element;
             Control = new TNativeView();
-            OnElementChanged(new ElementChangedEventArgs<TView>(old, Element));
+            OnElementChanged(new ElementChangedEventArgs<TView>());
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)

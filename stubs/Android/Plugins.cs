@@ -28,11 +28,7 @@ namespace ME.Leolin.Shortcutbadger
 {
     public static class ShortcutBadger
     {
-        public static bool ApplyCount(Android.Content.Context context, int badgeCount)
-        {
-            Xamarin.Forms.Recorder.Record("badge: " + badgeCount);
-            return true;
-        }
+        public static void ApplyCount(Android.Content.Context context, int badgeCount) => Xamarin.Forms.Recorder.Record("badge: " + badgeCount);
     }
 }
 

@@ -1,5 +1,4 @@
 // Stand-in for Mono.Android (not served by NuGet here): graphics, the native controls that the renderers style, and toasts.
-using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -9,12 +8,11 @@ namespace Android.Graphics
 {
     public struct Color
     {
-        public Color(int r, int g, int b, int a = 255)
+        public Color(int r, int g, int b)
         {
             R = (byte)r;
             G = (byte)g;
             B = (byte)b;
-            A = (byte)a;
         }
 
         public byte R { get; }
@@ -22,8 +20,6 @@ namespace Android.Graphics
         public byte G { get; }
 
         public byte B { get; }
-
-        public byte A { get; }
 
         public static Color Black => new Color(0, 0, 0);
 
@@ -36,7 +32,6 @@ namespace Android.Graphics
         public static Color LightGray => new Color(204, 204, 204);
     }
 
-    [Flags]
     public enum PaintFlags
     {
         UnderlineText = 0x8
@@ -79,7 +74,6 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Views
 {
-    [Flags]
     public enum GravityFlags
     {
         CenterVertical = 0x10
@@ -104,10 +98,6 @@ namespace Android.Widget
 
         public int PaddingLeft { get; private set; }
 
-        public int PaddingTop { get; private set; }
-
-        public int PaddingRight { get; private set; }
-
         public int PaddingBottom { get; private set; }
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
@@ -117,8 +107,6 @@ namespace Android.Widget
         public void SetPadding(int left, int top, int right, int bottom)
         {
             PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
             PaddingBottom = bottom;
         }
     }

@@ -101,7 +101,7 @@ namespace Realms
             }
         }
 
-        public void Add(RealmObject obj, bool update = false)
+        public void Add(RealmObject obj, bool update)
         {
             lock (store)
             {

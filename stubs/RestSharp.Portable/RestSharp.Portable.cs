@@ -119,10 +119,7 @@ namespace RestSharp.Portable.HttpClient
             {
                 if (header.Name == "Content-Type")
                 {
-                    if (message.Content != null)
-                    {
-                        message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(header.Value.ToString());
-                    }
+                    message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(header.Value.ToString());
                 }
                 else
                 {

@@ -37,7 +37,6 @@ namespace Xamarin.Forms
     public abstract class BindableObject
     {
         readonly Dictionary<string, Binding> bindings = new Dictionary<string, Binding>();
-        readonly Dictionary<BindableProperty, object> values = new Dictionary<BindableProperty, object>();
         object bindingContext;
         bool bindingContextSet;
 
@@ -80,7 +79,7 @@ namespace Xamarin.Forms
             lock (bindings)
                 all = bindings.ToArray();
             foreach (var binding in all)
-                if (string.IsNullOrEmpty(changedProperty) || binding.Value.Path.Split('.')[0] == changedProperty)
+                if (string.IsNullOrEmpty(changedProperty) || binding.Value.Path == changedProperty)
                     Apply(binding.Key, binding.Value);
         }
 
@@ -89,8 +88,7 @@ namespace Xamarin.Forms
             var value = bindingContext;
             if (value == null)
                 return;
-            foreach (var part in binding.Path.Split('.'))
-                value = value?.GetType().GetProperty(part)?.GetValue(value);
+            value = value.GetType().GetProperty(binding.Path)?.GetValue(value);
             if (binding.StringFormat != null)
                 value = string.Format(binding.StringFormat, value);
             var property = GetType().GetProperty(propertyName);
@@ -104,18 +102,6 @@ namespace Xamarin.Forms
             lock (bindings)
                 bindings[targetProperty.PropertyName] = binding;
             Apply(targetProperty.PropertyName, binding);
-        }
-
-        public void SetValue(BindableProperty property, object value)
-        {
-            lock (values)
-                values[property] = value;
-        }
-
-        public object GetValue(BindableProperty property)
-        {
-            lock (values)
-                return values.TryGetValue(property, out var value) ? value : null;
         }
     }
 
@@ -160,7 +146,7 @@ namespace Xamarin.Forms
             if (type == typeof(Thickness))
             {
                 var n = text.Split(',').Select(Number).ToArray();
-                return n.Length == 1 ? new Thickness(n[0]) : n.Length == 2 ? new Thickness(n[0], n[1], n[0], n[1]) : new Thickness(n[0], n[1], n[2], n[3]);
+                return n.Length == 1 ? new Thickness(n[0]) : new Thickness(n[0], n[1], n[2], n[3]);
             }
             if (type == typeof(Rectangle))
             {

@@ -65,7 +65,6 @@ namespace Xamarin.Forms
         public Type TargetType { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class ContentPropertyAttribute : Attribute
     {
         public ContentPropertyAttribute(string name)

@@ -76,15 +76,15 @@ namespace Xamarin.Forms
 
         public bool IsVisible { get; set; } = true;
 
-        public double Opacity { get; set; } = 1;
+        public double Opacity { get; set; }
 
         public Color BackgroundColor { get; set; }
 
-        public double WidthRequest { get; set; } = -1;
+        public double WidthRequest { get; set; }
 
-        public double HeightRequest { get; set; } = -1;
+        public double HeightRequest { get; set; }
 
-        public double MinimumHeightRequest { get; set; } = -1;
+        public double MinimumHeightRequest { get; set; }
 
         public INavigation Navigation { get; }
 
@@ -100,9 +100,9 @@ namespace Xamarin.Forms
 
         public Thickness Margin { get; set; }
 
-        public LayoutOptions HorizontalOptions { get; set; } = LayoutOptions.Fill;
+        public LayoutOptions HorizontalOptions { get; set; }
 
-        public LayoutOptions VerticalOptions { get; set; } = LayoutOptions.Fill;
+        public LayoutOptions VerticalOptions { get; set; }
 
         public IList<TapGestureRecognizer> GestureRecognizers { get; }
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms (not served by NuGet here): layouts (no measuring: the device program lists what they hold).
+// Stand-in for Xamarin.Forms (not served by NuGet here): layouts (no measuring or placing: the device program lists what they hold).
 using System.Collections.Generic;
 
 namespace Xamarin.Forms
@@ -25,26 +25,27 @@ namespace Xamarin.Forms
 
     public class RowDefinition
     {
-        public GridLength Height { get; set; } = new GridLength(1, GridUnitType.Star);
+        public GridLength Height { get; set; }
     }
 
     public class ColumnDefinition
     {
-        public GridLength Width { get; set; } = new GridLength(1, GridUnitType.Star);
+        public GridLength Width { get; set; }
     }
 
     public class Grid : Layout<View>
     {
-        static readonly BindableProperty RowProperty = new BindableProperty("Row");
-        static readonly BindableProperty ColumnProperty = new BindableProperty("Column");
-
         public IList<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
 
         public IList<ColumnDefinition> ColumnDefinitions { get; } = new List<ColumnDefinition>();
 
-        public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
+        public static void SetRow(BindableObject bindable, int value)
+        {
+        }
 
-        public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
+        public static void SetColumn(BindableObject bindable, int value)
+        {
+        }
     }
 
     public static class GridChildrenExtensions
@@ -52,22 +53,18 @@ namespace Xamarin.Forms
         /// <summary>
         ///     Grid.Children.Add(view, left, top).
         /// </summary>
-        public static void Add(this IList<View> children, View view, int left, int top)
-        {
-            Grid.SetColumn(view, left);
-            Grid.SetRow(view, top);
-            children.Add(view);
-        }
+        public static void Add(this IList<View> children, View view, int left, int top) => children.Add(view);
     }
 
     public class AbsoluteLayout : Layout<View>
     {
-        static readonly BindableProperty LayoutBoundsProperty = new BindableProperty("LayoutBounds");
-        static readonly BindableProperty LayoutFlagsProperty = new BindableProperty("LayoutFlags");
+        public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds)
+        {
+        }
 
-        public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
-
-        public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
+        public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags)
+        {
+        }
     }
 
     [ContentProperty("Content")]

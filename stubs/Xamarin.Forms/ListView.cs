@@ -260,7 +260,7 @@ namespace Xamarin.Forms
 
         public object CommandParameter { get; set; }
 
-        public int NumberOfTapsRequired { get; set; } = 1;
+        public int NumberOfTapsRequired { get; set; }
 
         public event EventHandler Tapped;
 

@@ -18,7 +18,7 @@ namespace Xamarin.Forms
             Device.MainThread = SynchronizationContext.Current;
         }
 
-        public static Application Current { get; set; }
+        public static Application Current { get; private set; }
 
         public Page MainPage
         {
@@ -96,12 +96,11 @@ namespace Xamarin.Forms
         /// <summary>
         ///     Shows a page inside this one (Detail, Master), on screen at once if this one is.
         /// </summary>
-        internal Page ShowChild(Page old, Page now)
+        internal void ShowChild(Page old, Page now)
         {
             Adopt(now);
             if (appeared)
                 Replace(old, now);
-            return now;
         }
 
         internal void SendAppearing()
@@ -147,8 +146,6 @@ namespace Xamarin.Forms
 
     public class NavigationPage : Page
     {
-        static readonly BindableProperty HasNavigationBarProperty = new BindableProperty("HasNavigationBar");
-
         public NavigationPage(Page root)
         {
             CurrentPage = Adopt(root);
@@ -160,7 +157,9 @@ namespace Xamarin.Forms
 
         public override IEnumerable<Element> LogicalChildren => new Element[] { CurrentPage };
 
-        public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
+        public static void SetHasNavigationBar(BindableObject page, bool value)
+        {
+        }
     }
 
     public class MasterDetailPage : Page
@@ -192,7 +191,7 @@ namespace Xamarin.Forms
 
         public bool IsPresented { get; set; }
 
-        public bool IsGestureEnabled { get; set; } = true;
+        public bool IsGestureEnabled { get; set; }
 
         public override IEnumerable<Element> LogicalChildren => new Element[] { master, detail }.Where(page => page != null);
     }

@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Forms (not served by NuGet here): value types, enums and image sources.
-using System;
 using System.Globalization;
 
 namespace Xamarin.Forms
@@ -30,14 +29,12 @@ namespace Xamarin.Forms
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
 
         /// <summary>
-        ///     #RRGGBB or #AARRGGBB.
+        ///     #RRGGBB.
         /// </summary>
         public static Color FromHex(string hex)
         {
-            var argb = uint.Parse(hex.TrimStart('#'), NumberStyles.HexNumber);
-            if (hex.Length <= 7)
-                argb |= 0xFF000000;
-            return new Color((argb >> 16 & 255) / 255d, (argb >> 8 & 255) / 255d, (argb & 255) / 255d, (argb >> 24) / 255d);
+            var rgb = uint.Parse(hex.TrimStart('#'), NumberStyles.HexNumber);
+            return new Color((rgb >> 16 & 255) / 255d, (rgb >> 8 & 255) / 255d, (rgb & 255) / 255d);
         }
     }
 
@@ -86,8 +83,6 @@ namespace Xamarin.Forms
 
         public static readonly LayoutOptions Start = new LayoutOptions(LayoutAlignment.Start, false);
         public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
-        public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
-        public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
         public static readonly LayoutOptions StartAndExpand = new LayoutOptions(LayoutAlignment.Start, true);
         public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(LayoutAlignment.Center, true);
         public static readonly LayoutOptions EndAndExpand = new LayoutOptions(LayoutAlignment.End, true);
@@ -135,64 +130,45 @@ namespace Xamarin.Forms
         public double Height { get; }
     }
 
-    [Flags]
     public enum AbsoluteLayoutFlags
     {
-        None = 0,
-        XProportional = 1,
-        YProportional = 2,
-        WidthProportional = 4,
-        HeightProportional = 8,
         PositionProportional = 3,
-        SizeProportional = 12,
         All = 15
     }
 
     public enum StackOrientation
     {
-        Vertical,
-        Horizontal
+        Horizontal = 1
     }
 
-    [Flags]
     public enum FontAttributes
     {
-        None = 0,
-        Bold = 1,
-        Italic = 2
+        Bold = 1
     }
 
     public enum TextAlignment
     {
-        Start,
-        Center,
-        End
+        Center = 1
     }
 
     public enum TextType
     {
-        Text,
-        Html
+        Html = 1
     }
 
-    [Flags]
     public enum TextDecorations
     {
-        None = 0,
-        Underline = 1,
-        Strikethrough = 2
+        Underline = 1
     }
 
     public enum SeparatorVisibility
     {
-        Default,
-        None
+        None = 1
     }
 
     public enum ListViewCachingStrategy
     {
-        RetainElement,
-        RecycleElement
+        RecycleElement = 1
     }
 
     public abstract class ImageSource

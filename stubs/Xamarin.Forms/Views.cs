@@ -11,7 +11,7 @@ namespace Xamarin.Forms
 
         public Color TextColor { get; set; }
 
-        public double FontSize { get; set; } = 14;
+        public double FontSize { get; set; }
 
         public FontAttributes FontAttributes { get; set; }
 
@@ -34,7 +34,7 @@ namespace Xamarin.Forms
 
         public bool IsPassword { get; set; }
 
-        public double FontSize { get; set; } = 14;
+        public double FontSize { get; set; }
 
         public FontAttributes FontAttributes { get; set; }
 
@@ -50,7 +50,7 @@ namespace Xamarin.Forms
     {
         public string Text { get; set; }
 
-        public double FontSize { get; set; } = 14;
+        public double FontSize { get; set; }
 
         public event EventHandler Clicked;
 

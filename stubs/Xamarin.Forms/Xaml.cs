@@ -11,19 +11,14 @@ namespace Xamarin.Forms.Xaml
 {
     public enum XamlCompilationOptions
     {
-        Skip = 1,
         Compile = 2
     }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Module | AttributeTargets.Assembly)]
     public sealed class XamlCompilationAttribute : Attribute
     {
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions)
         {
-            XamlCompilationOptions = xamlCompilationOptions;
         }
-
-        public XamlCompilationOptions XamlCompilationOptions { get; }
     }
 
     public static class Extensions
@@ -70,7 +65,7 @@ namespace Xamarin.Forms.Xaml
                 {
                     case "OnPlatform":
                         return (string)node.Attribute(Device.Android) ?? node.Elements()
-                            .Where(on => ((string)on.Attribute("Platform")).Split(',').Any(platform => platform.Trim() == Device.Android))
+                            .Where(on => (string)on.Attribute("Platform") == Device.Android)
                             .Select(on => (string)on.Attribute("Value")).FirstOrDefault();
                     case "DataTemplate":
                         var content = node.Elements().Single();
@@ -126,32 +121,21 @@ namespace Xamarin.Forms.Xaml
                 var targetEvent = target.GetType().GetEvent(name);
                 if (targetEvent != null)
                 {
-                    targetEvent.AddEventHandler(target, Delegate.CreateDelegate(targetEvent.EventHandlerType, root, Handler(value)));
+                    var handler = root.GetType().GetMethod(value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    targetEvent.AddEventHandler(target, Delegate.CreateDelegate(targetEvent.EventHandlerType, root, handler));
                     return;
                 }
                 if (value.StartsWith("{Binding"))
                 {
-                    var path = value.Substring(8).TrimEnd('}').Split(',')[0].Trim();
-                    ((BindableObject)target).SetBinding(new BindableProperty(name), path.StartsWith("Path=") ? path.Substring(5) : path);
+                    ((BindableObject)target).SetBinding(new BindableProperty(name), value.Substring(8).TrimEnd('}').Trim());
                     return;
                 }
                 var property = target.GetType().GetProperty(name);
                 property.SetValue(target, Converter.Convert(value, property.PropertyType));
             }
 
-            MethodInfo Handler(string name)
-            {
-                for (var type = root.GetType(); type != null; type = type.BaseType)
-                {
-                    var method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (method != null)
-                        return method;
-                }
-                throw new MissingMethodException(root.GetType().FullName, name);
-            }
-
             Type ResolveType(XName name) => name.NamespaceName.StartsWith("clr-namespace:")
-                ? assembly.GetType(name.NamespaceName.Substring(14).Split(';')[0] + "." + name.LocalName, true)
+                ? assembly.GetType(name.NamespaceName.Substring(14) + "." + name.LocalName, true)
                 : typeof(Element).Assembly.GetType("Xamarin.Forms." + name.LocalName, true);
         }
     }
