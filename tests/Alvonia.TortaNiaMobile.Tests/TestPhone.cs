@@ -16,14 +16,12 @@ namespace Alvonia.TortaNiaMobile.Tests
         {
             Backend = new TestBackend();
             DataDirectory = Path.Combine(Path.GetTempPath(), "device-" + Guid.NewGuid().ToString("N"));
-            Started = Restart();
+            Restart();
         }
 
         public TestBackend Backend { get; }
 
         public string DataDirectory { get; }
-
-        public List<string> Started { get; }
 
         /// <summary>
         /// The backend stand-in's data, as its next answers will read it.
