@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android (not served by NuGet here): the activity that loads the app, and the renderers made for shown elements.
+// Stand-in for Xamarin.Forms.Platform.Android (not served by NuGet here): the activity that loads the app, and the renderers made for shown elements and rows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,9 +62,20 @@ namespace Xamarin.Forms.Platform.Android
                     renderer.SetElement(visual);
                 }
             }
+            if (element is ListView list)
+            {
+                list.ItemAppearing -= RowAppearing;
+                list.ItemAppearing += RowAppearing;
+            }
             foreach (var child in element.LogicalChildren.ToList())
                 CreateRenderers(child);
         }
+
+        /// <summary>
+        ///     A row comes on screen: its views get their renderers.
+        /// </summary>
+        static void RowAppearing(object sender, ItemVisibilityEventArgs e) =>
+            CreateRenderers(((ListView)sender).Cells.First(cell => cell.BindingContext == e.Item));
     }
 
     public interface IVisualElementRenderer

@@ -30,7 +30,7 @@ namespace Alvonia.TortaNiaMobile.Device
         }
 
         /// <summary>
-        ///     Runs one command (DESIGN.md's "The device program"), waits until the app is idle and
+        ///     Runs one command (the README's list of commands), waits until the app is idle and
         ///     returns the lines of what happened (and what `show` prints).
         /// </summary>
         public List<string> Run(string command)

@@ -34,19 +34,20 @@ namespace Alvonia.TortaNiaMobile.Tests
         }
 
         [Fact]
-        public void AddAccountRefusesAStoredOneAndListsBoth()
+        public void AddAccountRefusesAStoredOneListsBothAndUsesTheNewSchoolLogo()
         {
             using var phone = new TestPhone();
             phone.LogIn("ana", "ana123");
             Assert.Contains("screen: MenuPage > NewAccountPage", phone.Run("tap MenuOpener", "row MenuItemsListView 1", "show"));
 
             Assert.Equal(new[] { "toast: Usuario ya se encuentra guardado en este dispositivo" }, phone.LogIn("ANA", "ana123"));
-            phone.LogIn("marta", "marta123");
-            Assert.Contains("screen: MenuPage > NotificationsPage", phone.Run("show"));
+            phone.LogIn("luis", "luis123");
+            Assert.Contains("screen: MenuPage > NotificationsPage", phone.Run("tap ContinueButton", "show"));
+            Assert.EndsWith("allarel_logo.png", Helpers.UserDataHelper.CurrentUserSchoolLogo);
             phone.Run("tap MenuOpener");
             var users = phone.Rows("UserItemsListView");
             Assert.Equal(2, users.Count);
-            Assert.Contains("marta", users[0]);
+            Assert.Contains("luis", users[0]);
             Assert.Contains("ana", users[1]);
         }
     }

@@ -75,7 +75,7 @@ namespace Alvonia.TortaNiaMobile.Tests
         public void LinksAttachmentsAndVideosOpen()
         {
             using var phone = AnaPhone(out _);
-            Assert.Equal(new[] { "open: http://www.portal.example/novedades/index.html" }, phone.Run("row-tap MessagesListView 1 http"));
+            Assert.Equal(new[] { "open: http://www.portal.example/mis_hijos/index.html" }, phone.Run("row-tap MessagesListView 1 http"));
             Assert.Equal(new[] { "intent: android.intent.action.VIEW data=" + phone.Backend.BaseUrl + "/files/circular.pdf" }, phone.Run("row-tap MessagesListView 2 circular.pdf"));
 
             var video = Assert.Single(phone.Run("row-tap MessagesListView 4 acto.mp4"));

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
+using Alvonia.TortaNiaMobile.CustomControls;
 using Alvonia.TortaNiaMobile.Droid.Renderers;
 using Alvonia.TortaNiaMobile.Helpers;
 using Alvonia.TortaNiaMobile.Views.Login;
+using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -26,7 +29,7 @@ namespace Alvonia.TortaNiaMobile.Tests
         }
 
         [Fact]
-        public void RenderersDressTheLoginControls()
+        public void RenderersDressTheLoginControlsAndTheLinks()
         {
             using var phone = new TestPhone();
             var page = (LoginPage)Application.Current.MainPage;
@@ -41,6 +44,15 @@ namespace Alvonia.TortaNiaMobile.Tests
 
             var title = ((LabelRenderer)Platform.GetRenderer(page.FindByName<Label>("TitleLabel"))).Control;
             Assert.NotNull(title.Typeface);
+
+            phone.LogIn("ana", "ana123");
+            IEnumerable<Element> Descendants(Element element) => element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
+            var messages = Descendants(Application.Current).OfType<ListView>().Single(list => list.StyleId == "MessagesListView");
+            var link = Descendants(messages.Cells[1]).OfType<HyperLinkLabel>().Single(label => label.Text.StartsWith("http"));
+            var linkView = ((HyperLinkLabelRenderer)Platform.GetRenderer(link)).Control;
+            Assert.Equal((AndroidColor.Blue, PaintFlags.UnderlineText), (linkView.CurrentTextColor, linkView.PaintFlags & PaintFlags.UnderlineText));
+            var text = Descendants(messages.Cells[1]).OfType<Label>().Single(label => label.Text?.StartsWith("Revisen") == true);
+            Assert.Null((Platform.GetRenderer(text) as LabelRenderer)?.Control.Typeface);
         }
 
         [Fact]

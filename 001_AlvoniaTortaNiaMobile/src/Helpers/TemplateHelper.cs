@@ -23,7 +23,7 @@ namespace Alvonia.TortaNiaMobile.Helpers
             RegexOptions.IgnoreCase);
 
         public static Regex DynamicItemRegex = new Regex(
-            @"(?i)(\d{2} de (?:enero|febrero|marzo|abril|mayo|junio|julio|agosto|septiembre|octubre|noviembre|diciembre) del \d{4}(?: \d{1,2}:\d{2}:\d{2})?)|(https?\:\/\/[-a-zA-Z0-9.\/?]*[-a-zA-Z0-9+&=.\/]*)",
+            @"(?i)(\d{2} de (?:enero|febrero|marzo|abril|mayo|junio|julio|agosto|septiembre|octubre|noviembre|diciembre) del \d{4}(?: \d{1,2}:\d{2}:\d{2})?)|(https?\:\/\/[-a-zA-Z0-9_.\/?]*[-a-zA-Z0-9_+&=.\/]*)",
             RegexOptions.IgnoreCase);
 
         /// <summary>

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Label = Xamarin.Forms.Label;
 
-[assembly: ExportRenderer(typeof(Label), typeof(Alvonia.TortaNiaMobile.Droid.Renderers.HyperLinkLabelRenderer))]
+[assembly: ExportRenderer(typeof(Alvonia.TortaNiaMobile.CustomControls.HyperLinkLabel), typeof(Alvonia.TortaNiaMobile.Droid.Renderers.HyperLinkLabelRenderer))]
 namespace Alvonia.TortaNiaMobile.Droid.Renderers
 {
     public class HyperLinkLabelRenderer : LabelRenderer

@@ -3,7 +3,7 @@ using Alvonia.TortaNiaMobile.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(Label), typeof( TitleLabelRenderer))]
+[assembly: ExportRenderer(typeof(Alvonia.TortaNiaMobile.CustomControls.TitleLabel), typeof( TitleLabelRenderer))]
 namespace Alvonia.TortaNiaMobile.Droid.Renderers
 {
     public class TitleLabelRenderer : LabelRenderer

@@ -509,6 +509,7 @@ namespace Alvonia.TortaNiaMobile.Helpers
                         }
 
                         transaction.Commit();
+                        CurrentUserSchoolLogo = null;
                     }
                 }
                 catch (Exception e)
